@@ -39,9 +39,9 @@ public class GameGuide
             int from_x = gameplay.snake.head.x;
             int from_y = gameplay.snake.head.y;
             Vector3 start_pos = gameplay.grid.nodes[from_y, from_x].obj.transform.position;
-            // Assumes the row above the head exists; with the head starting at row 3 of 7 that
-            // holds for a fresh game.
-            Vector3 end_pos = gameplay.grid.nodes[from_y + 1, from_x].obj.transform.position;
+            // Points to the row above the head, or below it when a resumed head is on the top row.
+            int to_y = from_y + 1 < gameplay.grid.row ? from_y + 1 : from_y - 1;
+            Vector3 end_pos = gameplay.grid.nodes[to_y, from_x].obj.transform.position;
 
             gui_guide.movePointer(start_pos);
             gui_guide.showTip(LocalizationMgr.Get().load("ui/Guide_Slide"));

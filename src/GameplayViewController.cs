@@ -190,6 +190,74 @@ public partial class GameplayViewController : UIController, GameplayView.IHandle
 
 
 
+	/// <summary>
+	/// Lays the strip out from the stack, newest first: the k-th newest node moves to points[k],
+	/// and a node past the last slot is destroyed.
+	/// </summary>
+	public void playAnim()
+	{
+
+		GameObject[] list = nodes.ToArray();
+		nodes.Clear();
+
+		for(int i = list.Length - 1; i >= 0; i --)
+		{
+
+			if( i >= points.Count )
+			{
+				list[i].Destroy();
+				continue;
+			}
+
+			nodes.Push(list[i]);
+
+			RectTransform tmp_root = list[i].GetComponent<RectTransform>();
+			tmp_root.DOKill();
+			tmp_root.DOAnchorPos(new Vector2(points[i].offset_x, points[i].offset_y), 0.3f);
+			tmp_root.DOSizeDelta(new Vector2(points[i].size, points[i].size), 0.3f);
+
+		}
+
+	}
+
+
+	/// <summary>
+	/// Skip: the node of the next colour, the third newest, goes before the new colour is pushed.
+	/// </summary>
+	public void popColor()
+	{
+
+		GameObject[] list = nodes.ToArray();
+		nodes.Clear();
+
+		for(int i = list.Length - 1; i >= 0; i --)
+		{
+			if( i == 2 )
+			{
+				list[i].Destroy();
+			}
+			else
+			{
+				nodes.Push(list[i]);
+			}
+		}
+
+	}
+
+
+	/// <summary>
+	/// Undo: the newest node goes, so the strip shows the snake's queue rolled back.
+	/// </summary>
+	public void undoColor()
+	{
+
+		nodes.Pop().Destroy();
+
+		playAnim();
+
+	}
+
+
 	public void setPower(float power)
 	{
 

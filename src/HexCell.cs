@@ -252,6 +252,16 @@ public class HexCell : Cell
         draw();
     }
 
+    public void removeSub()
+    {
+        if (this.sub_color_node != null)
+        {
+            UnityExten.Destroy(this.sub_color_node);
+        }
+        sub_color_node = null;
+        this.has_sub = false;
+    }
+
     public override void draw()
     {
         // Coloured cells fade their background out completely. Empty cells return to 0.1 alpha.

@@ -166,6 +166,24 @@ public class HexSnake
 	}
 
 
+	/// <summary>
+	/// Takes the head back to node: the current head's cell is emptied and node is the head again,
+	/// with no undo target left.
+	/// </summary>
+	public void undoHead(HexCell node)
+	{
+		head.reset();
+
+		head = node;
+		head.is_head = true;
+		head.is_last_head = false;
+		head.showMark(true);
+		head.draw();
+
+		last_head = null;
+	}
+
+
 	public void setLastHeadNull()
 	{
 		if( last_head != null)

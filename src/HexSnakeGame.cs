@@ -34,6 +34,7 @@ public class HexSnakeGame : Game
 
 		gui_bg = UIController.Create<BackgroundViewController> (root);
 		gui_bg.show ();
+		updates.Add(gui_bg);
 
         gui_book = UIController.Create<UIPageViewController>(root);
         // Order of addPage sets page order in the book: developer, settings, main, scoreboard.

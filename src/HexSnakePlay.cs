@@ -105,6 +105,8 @@ public partial class HexSnakePlay : Gameplay
         score_board.reset();
         snake.reset();
         grid.reset();
+        // snake.reset ran on the old board's flags; a new game has no undo target.
+        snake.last_head = null;
         gui_gameplay.reset();
     }
 
@@ -327,6 +329,49 @@ public partial class HexSnakePlay : Gameplay
 
             }
         }
+    }
+
+    /// <summary>
+    /// Four or more connected cells of the head's colour lose their colour (a sub item stays for
+    /// upgradeSubCell); the head keeps its place and the undo target is dropped.
+    /// </summary>
+    public void match4()
+    {
+        List<HexCell> list = new List<HexCell>();
+        grid.searchMatch(snake.head, ref list);
+        for (int i = 0; i < list.Count; i++)
+        {
+            list[i].match_locked = false;
+        }
+
+        if (list.Count < 4)
+        {
+            score_board.combo = 0;
+            return;
+        }
+
+        addScore(list.Count);
+        addPower(list.Count);
+        addCombo();
+
+        for (int i = 0; i < list.Count; i++)
+        {
+            HexCell cell = list[i];
+            cell.anims.Kill();
+            cell.type_tag = HexCell.TypeTag.Empty;
+            UnityExten.Destroy(cell.color_node);
+            cell.color_node = null;
+            cell.draw();
+        }
+
+        snake.setLastHeadNull();
+        gui_gameplay.setScore(score_board.score);
+        gui_gameplay.setPower(score_board.power);
+    }
+
+    public void endingBgm()
+    {
+        AudioMgr.Get().playMusic("ending", false);
     }
 
     public void undoMove(HexCell node)

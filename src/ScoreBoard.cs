@@ -42,7 +42,7 @@ public class ScoreBoard : IScoreBoardData, GameKit.IUpdate
 
 
 	/// <summary>
-	/// Restores from saved data; sub_counter is not copied and keeps its current value.
+	/// Restores from saved data.
 	/// </summary>
 	public void reset(IScoreBoardData source)
 	{
@@ -57,6 +57,7 @@ public class ScoreBoard : IScoreBoardData, GameKit.IUpdate
 		undo_counter = source.undo_counter;
 		undo_mark = source.undo_mark;
 
+        sub_counter = source.sub_counter;
         super_sub_counter = source.super_sub_counter;
 
         combo = source.combo;

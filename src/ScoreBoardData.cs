@@ -89,8 +89,7 @@ public class ScoreBoardData : IScoreBoardData
     }
 
     /// <summary>
-    /// Copies the listed fields from the source. Any field not assigned here keeps its default of
-    /// 0.
+    /// Copies every field from the source.
     /// </summary>
     public static ScoreBoardData Create(IScoreBoardData source)
     {
@@ -105,6 +104,7 @@ public class ScoreBoardData : IScoreBoardData
         data.undo_counter = source.undo_counter;
         data.undo_mark = source.undo_mark;
 
+        data.sub_counter = source.sub_counter;
         data.super_sub_counter = source.super_sub_counter;
         data.combo = source.combo;
         data.last_added_score = source.last_added_score;

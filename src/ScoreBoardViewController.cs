@@ -61,5 +61,8 @@ public class ScoreBoardViewController : UIController, ScoreBoardView.IHanlde
 
 	public void openGameCenter()
 	{
+		Social.ReportScore(GameGlobalData.Get().play.high_score, AppInformation.LeaderBoardID_HighScore, (bool success) => {
+			Social.ShowLeaderboardUI();
+		});
 	}
 }
