@@ -16,7 +16,7 @@ namespace DG.Tweening
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum Ease { Linear, OutQuad, InQuart, OutBack }
+	public enum Ease { OutQuad, InQuart, OutBack }
 
 	/// <summary>One tween: captures its start value once its delay is over, then eases to its end value.</summary>
 	public class Tweener
@@ -84,7 +84,6 @@ namespace DG.Tweening
 		static float evaluate(Ease ease, float p)
 		{
 			switch (ease) {
-			case Ease.Linear: return p;
 			case Ease.InQuart: return p * p * p * p;
 			case Ease.OutBack: { const float s = 1.70158f; float q = p - 1; return q * q * ((s + 1) * q + s) + 1; }
 			default: return 1 - (1 - p) * (1 - p);
