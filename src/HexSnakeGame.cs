@@ -99,8 +99,11 @@ public class HexSnakeGame : Game
                 UnityAds.Show();
                 play_count = 0;
             }
+            else
+            {
+                play_count++;
+            }
             gameplay.start();
-            play_count++;
         }
         else
         {
@@ -121,6 +124,7 @@ public class HexSnakeGame : Game
         gui_book.enable();
         gui_book.show();
         gui_scoreboard.review();
+        gui_settings.view.localization();
         gui_book.setMainPage(gui_main.view);
     }
 
@@ -128,6 +132,7 @@ public class HexSnakeGame : Game
     {
         gui_book.enable();
         gui_scoreboard.view.localization();
+        gui_settings.view.localization();
         gui_book.setMainPage(gui_scoreboard.view);
         gui_scoreboard.afterPlay();
         gui_book.show(true, 0.6f);

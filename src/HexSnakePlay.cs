@@ -520,7 +520,7 @@ public partial class HexSnakePlay : Gameplay
         int score = 0;
         // Tiered score from match size: 3 gives 0, 5 gives 8, 6 gives 12, 7 gives 18, 8 gives 25.
         score += (count -= 3) > 0 ? count * 4 : 0;
-        score += (count -= 2) > 0 ? count * 2 : 0;
+        score += (count -= 3) > 0 ? count * 2 : 0;
         score += (count -= 1) > 0 ? count : 0;
         return score;
     }
