@@ -8,21 +8,6 @@ public class MenuJobsTests
     const string Home = "drag PlayFuncView/left 0 -150", Restart = "drag PlayFuncView/left 0 -300",
         Music = "drag PlayFuncView/left 0 -450", Sound = "drag PlayFuncView/left 0 -600", Tools = "drag PlayFuncView/left 0 -750";
 
-    static string Run(string save, params string[] commands)
-    {
-        string output = PlayerRun.Run(save, commands);
-        Assert.DoesNotContain("[exception]", output);
-        Assert.DoesNotContain("error:", output);
-        return output;
-    }
-
-    static string Guided(Action<GameGlobalData> change = null)
-    {
-        string save = PlayerRun.NewSave();
-        PlayerRun.WriteGlobal(save, g => { g.play.is_guided = g.play.skip_guided = g.play.undo_guided = true; change?.Invoke(g); });
-        return save;
-    }
-
     static string[] Lines(string output, string prefix)
     {
         return output.Split('\n').Where(l => l.StartsWith(prefix)).ToArray();
@@ -53,7 +38,7 @@ public class MenuJobsTests
     // A saved board one move from game over: all red but (3,4); the head (3,3) moves up with yellow.
     static string NearEnd(int score, Action<GameGlobalData> change = null)
     {
-        string save = Guided(change);
+        string save = PlayerRun.GuidedSave(change);
         string[] rows = Enumerable.Repeat("RRRRRRR", 7).ToArray();
         rows[4] = "RRR.RRR";
         PlayerRun.WriteGame(save, rows, 3, 3, "YBG", 'R', b => b.score = score);
@@ -71,7 +56,7 @@ public class MenuJobsTests
     [Fact]
     public void ReplayAfterGameOverStartsNewGame()
     {
-        string output = Run(NearEnd(30), "seed 1", Play, "wait 1", Up, "wait 3", "screen", "click replay", "wait 1", "screen");
+        string output = PlayerRun.Run(NearEnd(30), "seed 1", Play, "wait 1", Up, "wait 3", "screen", "click replay", "wait 1", "screen");
         string[] over = PlayerRun.Screen(output, 0), game = PlayerRun.Screen(output, 1);
         Assert.Equal("30", Text(over, "ScoreBoardView/current_score"));
         Assert.NotNull(Line(over, "ScoreBoardView/replay"));
@@ -85,7 +70,7 @@ public class MenuJobsTests
     [Fact]
     public void FunctionMenuOptions()
     {
-        string output = Run(Guided(), "seed 1", Play, "wait 1", Up, "wait 1", Music, Music, Sound, Restart, "wait 1", "screen",
+        string output = PlayerRun.Run(PlayerRun.GuidedSave(), "seed 1", Play, "wait 1", Up, "wait 1", Music, Music, Sound, Restart, "wait 1", "screen",
             Tools, "wait 1", "screen", Home, "wait 1", "screen");
         string[] restarted = PlayerRun.Screen(output, 0), tools = PlayerRun.Screen(output, 1), home = PlayerRun.Screen(output, 2);
         Assert.Equal(2, Lines(output, "[audio] the_night_sky (loop)").Length);
@@ -108,7 +93,7 @@ public class MenuJobsTests
     public void SettingsSwitchAndPersist()
     {
         string save = PlayerRun.NewSave();
-        string first = Run(save, "screen", "click SettingsView/effect", "click SettingsView/music", "click SettingsView/language",
+        string first = PlayerRun.Run(save, "screen", "click SettingsView/effect", "click SettingsView/music", "click SettingsView/language",
             "click SettingsView/guide", "click SettingsView/night_mode", "click SettingsView/save_game", "screen");
         string[] before = PlayerRun.Screen(first, 0), after = PlayerRun.Screen(first, 1);
         Assert.Single(Lines(first, "[audio] click"));
@@ -122,7 +107,7 @@ public class MenuJobsTests
             Assert.NotEqual(Line(before, path).Split("color=")[1].Substring(0, 7), Line(after, path).Split("color=")[1].Substring(0, 7));
         Assert.Contains("color=#141414", Line(after, "GUI/BackgroundView"));
 
-        string second = Run(save, "screen", Play, "wait 2", "screen");
+        string second = PlayerRun.Run(save, "screen", Play, "wait 2", "screen");
         Func<string[], string[]> pages = s => s.Where(l => l.StartsWith("GUI/PageView/") && !l.Contains("Halo")).Select(l => l.Split(" alpha=")[0]).ToArray();
         Assert.Equal(pages(after), pages(PlayerRun.Screen(second, 0)));
         Assert.Equal(Line(after, "GUI/BackgroundView"), Line(PlayerRun.Screen(second, 0), "GUI/BackgroundView"));
@@ -134,12 +119,12 @@ public class MenuJobsTests
     [Fact]
     public void SavedGameResumes()
     {
-        string save = Guided();
+        string save = PlayerRun.GuidedSave();
         PlayerRun.WriteGame(save, new[] { "BBGG...", ".......", "..Y....", "...R...", ".......", "Y......", "......." }, 3, 3, "GBY", 'R',
             b => { b.score = 77; b.move = 12; });
-        string a = Run(save, "seed 1", Play, "wait 1", Up, "wait 1", "screen", Home);
-        string b = Run(save, "seed 2", Play, "wait 1", "screen", "swipe 173 100", "wait 1", "screen", "pause");
-        string c = Run(save, "seed 3", "click SettingsView/save_game", Play, "wait 1", "screen", Home, Play, "wait 1", "screen");
+        string a = PlayerRun.Run(save, "seed 1", Play, "wait 1", Up, "wait 1", "screen", Home);
+        string b = PlayerRun.Run(save, "seed 2", Play, "wait 1", "screen", "swipe 173 100", "wait 1", "screen", "pause");
+        string c = PlayerRun.Run(save, "seed 3", "click SettingsView/save_game", Play, "wait 1", "screen", Home, Play, "wait 1", "screen");
         string[] left = PlayerRun.Screen(a), resumed = PlayerRun.Screen(b, 0), paused = PlayerRun.Screen(b, 1), resumed2 = PlayerRun.Screen(c, 0);
         Assert.Equal(9, Nodes(left).Length);
         Assert.Equal(Nodes(left), Nodes(resumed));
@@ -160,13 +145,13 @@ public class MenuJobsTests
         string[] rows = Enumerable.Repeat(".......", 7).ToArray();
         rows[3] = "...R...";
         PlayerRun.WriteGame(save, rows, 3, 3, "BGY", 'R', b => b.undo = true);
-        string first = Run(save, "seed 1", Play, "wait 2", "screen", Up, "wait 2", "screen", Down, "wait 1", "screen");
+        string first = PlayerRun.Run(save, "seed 1", Play, "wait 2", "screen", Up, "wait 2", "screen", Down, "wait 1", "screen");
         Assert.Equal("Swipe to move the snake.", Text(PlayerRun.Screen(first, 0), "GuideView/tip/Text"));
         Assert.Equal("Swipe back to undo a move.", Text(PlayerRun.Screen(first, 1), "GuideView/tip/Text"));
         Assert.Single(Lines(first, "[audio] undo"));
         Assert.Null(Line(PlayerRun.Screen(first, 2), "GuideView/tip"));
 
-        string later = Run(save, "seed 1", Play, "wait 2", "screen", Home, "click SettingsView/guide", Play, "wait 2", "screen");
+        string later = PlayerRun.Run(save, "seed 1", Play, "wait 2", "screen", Home, "click SettingsView/guide", Play, "wait 2", "screen");
         Assert.Null(Line(PlayerRun.Screen(later, 0), "GuideView/tip"));
         Assert.Equal("Swipe to move the snake.", Text(PlayerRun.Screen(later, 1), "GuideView/tip/Text"));
     }
@@ -175,7 +160,7 @@ public class MenuJobsTests
     [Fact]
     public void DeveloperLinks()
     {
-        string output = Run(PlayerRun.NewSave(), "click twitter", "click sina", "click like");
+        string output = PlayerRun.Run(PlayerRun.NewSave(), "click twitter", "click sina", "click like");
         Assert.Equal(new[] { "[url] https://twitter.com/example_developer", "[url] http://www.weibo.com/u/0000000000", "[url] " + AppInformation.RateUrl },
             Lines(output, "[url]"));
     }
@@ -184,7 +169,7 @@ public class MenuJobsTests
     [Fact]
     public void LeaderboardReportsBestScore()
     {
-        string output = Run(NearEnd(42, g => g.play.high_score = 90), "seed 1", Play, "wait 1", Up, "wait 3", "click gamecenter");
+        string output = PlayerRun.Run(NearEnd(42, g => g.play.high_score = 90), "seed 1", Play, "wait 1", Up, "wait 3", "click gamecenter");
         Assert.Equal(new[] { "[leaderboard] " + AppInformation.LeaderBoardID_HighScore + ": 90" }, Lines(output, "[leaderboard]"));
     }
 
@@ -194,7 +179,7 @@ public class MenuJobsTests
     {
         var commands = new[] { "seed 1", Play, "wait 1", "screen", Restart, "screen", Restart, "screen" }.ToList();
         for (int i = 0; i < 8; i++) commands.AddRange(new[] { Home, Play, "wait 1", "screen" });
-        string output = Run(Guided(g => g.setting.is_auto_save = false), commands.ToArray());
+        string output = PlayerRun.Run(PlayerRun.GuidedSave(g => g.setting.is_auto_save = false), commands.ToArray());
         string[] games = output.Split("== end").Take(11).Select(s => string.Join(",", Lines(s, "[ads]").Select(l => l.Substring(6)))).ToArray();
         Assert.Equal(new[] {
             "heyzap started,banner bottom", "interstitial,banner bottom", "incentivized,banner bottom",

@@ -10,24 +10,9 @@ public class PlayJobsTests
     const string Up = "swipe 0 200", Down = "swipe 0 -200", UpRight = "swipe 173 100", DownRight = "swipe 173 -100",
         DownLeft = "swipe -173 -100", UpLeft = "swipe -173 100";
 
-    static string Run(string save, params string[] commands)
-    {
-        string output = PlayerRun.Run(save, commands);
-        Assert.DoesNotContain("[exception]", output);
-        Assert.DoesNotContain("error:", output);
-        return output;
-    }
-
     static string Play(string save, params string[] commands)
     {
-        return Run(save, new[] { "seed 1", "click play_game", "wait 1.5" }.Concat(commands).ToArray());
-    }
-
-    static string NewSave(Action<GameGlobalData> change = null)
-    {
-        string save = PlayerRun.NewSave();
-        PlayerRun.WriteGlobal(save, g => { g.play.is_guided = g.play.skip_guided = g.play.undo_guided = true; change?.Invoke(g); });
-        return save;
+        return PlayerRun.Run(save, new[] { "seed 1", "click play_game", "wait 1.5" }.Concat(commands).ToArray());
     }
 
     static char Colour(string line)
@@ -96,7 +81,7 @@ public class PlayJobsTests
     [Fact]
     public void Start()
     {
-        string output = Run(PlayerRun.NewSave(), "wait 0.5", "screen");
+        string output = PlayerRun.Run(PlayerRun.NewSave(), "wait 0.5", "screen");
         string[] screen = PlayerRun.Screen(output);
         Assert.Contains("[audio] the_night_sky (loop)", output);
         Assert.Contains("[ads] heyzap started", output);
@@ -114,7 +99,7 @@ public class PlayJobsTests
     [Fact]
     public void PageSwipes()
     {
-        string output = Run(PlayerRun.NewSave(), "wait 0.5", "drag PageView -800 0", "wait 1", "screen",
+        string output = PlayerRun.Run(PlayerRun.NewSave(), "wait 0.5", "drag PageView -800 0", "wait 1", "screen",
             "drag PageView 800 0", "wait 1", "drag PageView 800 0", "wait 1", "screen");
         string[] score = PlayerRun.Screen(output, 0), settings = PlayerRun.Screen(output, 1);
         Assert.Equal(3, LitDot(score));
@@ -129,7 +114,7 @@ public class PlayJobsTests
     [Fact]
     public void PlayNewGame()
     {
-        string output = Run(PlayerRun.NewSave(), "seed 1", "click play_game", "wait 2", "screen", Up, "wait 1", "screen");
+        string output = PlayerRun.Run(PlayerRun.NewSave(), "seed 1", "click play_game", "wait 2", "screen", Up, "wait 1", "screen");
         string[] screen = PlayerRun.Screen(output, 0);
         Assert.Equal("· 0 ·", Text(screen, "GUI/GameplayView/toolbar/score"));
         Assert.DoesNotContain(screen, l => l.StartsWith("GUI/PageView"));
@@ -149,7 +134,7 @@ public class PlayJobsTests
     [Fact]
     public void Moves()
     {
-        string save = NewSave();
+        string save = PlayerRun.GuidedSave();
         PlayerRun.WriteGame(save, new[] { ".......", ".......", ".......", "...R...", ".......", ".......", "......." }, 3, 3, "BGYRBGYRBGY", 'R');
         string output = Play(save, Up, UpRight, UpRight, DownRight, DownRight, Down, DownLeft, DownLeft, UpLeft, Down, UpLeft, UpLeft,
             "wait 1", "screen");
@@ -162,7 +147,7 @@ public class PlayJobsTests
     [Fact]
     public void Matching()
     {
-        string save = NewSave();
+        string save = PlayerRun.GuidedSave();
         PlayerRun.WriteGame(save, new[] { ".......", ".......", ".....G.", "...YGG.", ".....G.", "..RRR..", "......." }, 3, 3, "RGB", 'Y');
         string output = Play(save, Up, "wait 1", "screen", DownRight, "wait 1", "screen", "pause");
         var first = Board(PlayerRun.Screen(output, 0));
@@ -183,7 +168,7 @@ public class PlayJobsTests
     [Fact]
     public void SubCells()
     {
-        string save = NewSave();
+        string save = PlayerRun.GuidedSave();
         PlayerRun.WriteGame(save, new[] { "B......", ".......", ".......", "...R...", ".......", ".......", "......." }, 3, 3, "GYB", 'R',
             s => { s.score = 100; s.sub_counter = 6; s.super_sub_counter = 12; });
         string output = Play(save, Up, "wait 1", "screen", UpRight, "wait 1", "screen", "pause");
@@ -212,7 +197,7 @@ public class PlayJobsTests
     {
         foreach (int points in new[] { 49, 99 })
         {
-            string save = NewSave();
+            string save = PlayerRun.GuidedSave();
             PlayerRun.WriteGame(save, new[] { "B......", ".......", ".......", "...R...", ".......", ".......", "......." }, 3, 3, "GYB", 'R',
                 s => { s.score = points; s.sub_counter = 6; s.super_sub_counter = 12; });
             var screen = PlayerRun.Screen(Play(save, Up, "wait 1", "screen"));
@@ -225,7 +210,7 @@ public class PlayJobsTests
     [Fact]
     public void Skip()
     {
-        string save = NewSave();
+        string save = PlayerRun.GuidedSave();
         PlayerRun.WriteGame(save, new[] { ".......", ".......", ".......", "...R...", ".......", "..BBB..", "......." }, 3, 3, "BGY", 'R',
             s => s.power = 0.95f);
         string output = Play(save, Up, "wait 1", "screen", "click skip", "wait 1", "screen", UpRight, "wait 1", "screen");
@@ -246,7 +231,7 @@ public class PlayJobsTests
     [Fact]
     public void Undo()
     {
-        string save = NewSave();
+        string save = PlayerRun.GuidedSave();
         PlayerRun.WriteGame(save, new[] { ".......", ".......", ".......", "...R...", ".......", ".......", "......." }, 3, 3, "BGY", 'R',
             s => { s.move = 37; s.undo_counter = 37; s.sub_counter = 2; s.super_sub_counter = 2; });
         string output = Play(save, Up, Up, "wait 1", "screen", Down, "wait 1", "screen", "pause");
@@ -270,7 +255,7 @@ public class PlayJobsTests
     [Fact]
     public void GameOver()
     {
-        string save = NewSave(g => g.play.high_score = 20);
+        string save = PlayerRun.GuidedSave(g => g.play.high_score = 20);
         string[] rows = { ".B.....", "R......", ".......", ".......", ".......", ".......", "......." };
         PlayerRun.WriteGame(save, rows, 0, 1, "GYB", 'R', s => { s.score = 30; s.move = 12; });
         string output = Play(save, Down, "wait 1.2", "screen", "wait 1.5", "screen");

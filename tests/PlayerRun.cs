@@ -21,7 +21,24 @@ public static class PlayerRun
         return dir;
     }
 
+    /// <summary>Runs the player; a behaviour's exception or a refused command fails the test.</summary>
     public static string Run(string save, params string[] commands)
+    {
+        string output = run(save, commands);
+        Xunit.Assert.DoesNotContain("[exception]", output);
+        Xunit.Assert.DoesNotContain("error:", output);
+        return output;
+    }
+
+    /// <summary>A save folder whose tutorials are done, so no tip blocks the touch.</summary>
+    public static string GuidedSave(Action<GameGlobalData> change = null)
+    {
+        string save = NewSave();
+        WriteGlobal(save, g => { g.play.is_guided = g.play.skip_guided = g.play.undo_guided = true; change?.Invoke(g); });
+        return save;
+    }
+
+    static string run(string save, string[] commands)
     {
         var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
         info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "player.dll"));
