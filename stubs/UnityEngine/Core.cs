@@ -61,7 +61,6 @@ namespace UnityEngine
         internal bool is_asset;
         bool active_self = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
             foreach (Type t in components) AddComponent(t);
@@ -102,7 +101,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -156,7 +154,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         internal virtual Component clone() { return (Component)MemberwiseClone(); }
     }
@@ -221,7 +218,6 @@ namespace UnityEngine
                 local_position = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             }
         }
-        public Vector3 localEulerAngles { get { return local_euler; } set { local_euler = value; } }
         public Vector3 eulerAngles
         {
             get { return parent_ref == null ? local_euler : parent_ref.eulerAngles + local_euler; }
@@ -232,7 +228,6 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) { local_euler += new Vector3(x, y, z); }
 
         List<Transform> siblings { get { return parent_ref != null ? parent_ref.children : null; } }
-        public int GetSiblingIndex() { return siblings == null ? 0 : siblings.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (siblings == null) return;

@@ -98,7 +98,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public void Play()
         {
@@ -139,7 +138,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class Material : Object

@@ -26,15 +26,13 @@ namespace UnityEngine.UI
     public class MaskableGraphic : Graphic { }
     public class Image : MaskableGraphic
     {
-        public Sprite sprite;
         public float fillAmount = 1f;
     }
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 40;
-        /// <summary>No fonts here: half the font size a character.</summary>
-        public float preferredWidth { get { return text.Length * fontSize * 0.5f; } }
+        /// <summary>No fonts here: 20 units a character.</summary>
+        public float preferredWidth { get { return text.Length * 20f; } }
     }
 
     public class Button : Behaviour, IPointerClickHandler
