@@ -227,20 +227,13 @@ public partial class GameplayViewController : UIController, GameplayView.IHandle
 	public void popColor()
 	{
 
-		GameObject[] list = nodes.ToArray();
-		nodes.Clear();
+		GameObject newest = nodes.Pop();
+		GameObject second = nodes.Pop();
 
-		for(int i = list.Length - 1; i >= 0; i --)
-		{
-			if( i == 2 )
-			{
-				list[i].Destroy();
-			}
-			else
-			{
-				nodes.Push(list[i]);
-			}
-		}
+		nodes.Pop().Destroy();
+
+		nodes.Push(second);
+		nodes.Push(newest);
 
 	}
 
