@@ -21,13 +21,15 @@ public static class Program
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".hexsnake");
         Directory.CreateDirectory(Application.persistentDataPath);
         game = new GameObject("Main").AddComponent<global::Main>();
-        frame();
 
+        // The first frame runs before the first command that is not `seed`, so leading seeds reach every draw.
+        bool started = false;
         string line;
         while ((line = Console.ReadLine()) != null)
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
+            if (!started && words[0] != "seed") { frame(); started = true; }
             if (words[0] == "quit") break;
             try
             {
@@ -38,6 +40,7 @@ public static class Program
                 Console.WriteLine("error: " + line + ": " + e.Message);
             }
         }
+        if (!started) frame();
         game.OnApplicationQuit();
     }
 
@@ -115,8 +118,20 @@ public static class Program
         return found;
     }
 
+    /// <summary>The raycast's part: a CanvasGroup that does not block raycasts, on the target or above, hides it from the pointer.</summary>
+    static bool reachable(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && !group.blocksRaycasts) return false;
+        }
+        return true;
+    }
+
     static void click(GameObject target)
     {
+        if (!reachable(target.transform)) { frame(); return; }
         var data = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2, Screen.height / 2) };
         ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
@@ -126,6 +141,7 @@ public static class Program
 
     static void drag(GameObject target, float dx, float dy)
     {
+        if (!reachable(target.transform)) { for (int i = 0; i <= 10; i++) frame(); return; }
         var data = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2, Screen.height / 2) };
         ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.Execute(target, data, ExecuteEvents.beginDragHandler);

@@ -225,6 +225,7 @@ public partial class HexSnakePlay : Gameplay
     public void gameover()
     {
         disable();
+        guide.hide();
         grid.hide();
         gui_func.hide(true, 0f);
 		gui_func.waiting ();
@@ -371,7 +372,7 @@ public partial class HexSnakePlay : Gameplay
 
     public void endingBgm()
     {
-        AudioMgr.Get().playMusic("ending", false);
+        AudioMgr.Get().playMusic("the_night_sky", true);
     }
 
     public void undoMove(HexCell node)

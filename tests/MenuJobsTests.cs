@@ -137,7 +137,7 @@ public class MenuJobsTests
         AssertFreshGame(PlayerRun.Screen(c, 1));
     }
 
-    // Job 14: the tutorial's slide and undo tips; the undo ends it; Settings' Guide turns it on again.
+    // Job 14: the tutorial's slide and undo tips; the undo ends it; Settings' Guide turns it on again; a game over takes the tip away.
     [Fact]
     public void TutorialTipsAndGuideSetting()
     {
@@ -154,6 +154,12 @@ public class MenuJobsTests
         string later = PlayerRun.Run(save, "seed 1", Play, "wait 2", "screen", Home, "click SettingsView/guide", Play, "wait 2", "screen");
         Assert.Null(Line(PlayerRun.Screen(later, 0), "GuideView/tip"));
         Assert.Equal("Swipe to move the snake.", Text(PlayerRun.Screen(later, 1), "GuideView/tip/Text"));
+
+        string ended = PlayerRun.NewSave();
+        PlayerRun.WriteGame(ended, new[] { ".B.....", "R......", ".......", ".......", ".......", ".......", "......." }, 0, 1, "GYB", 'R');
+        string[] over = PlayerRun.Screen(PlayerRun.Run(ended, "seed 1", Play, "wait 2", Down, "wait 3", "screen"));
+        Assert.NotNull(Line(over, "ScoreBoardView/replay"));
+        Assert.Null(Line(over, "GuideView/tip"));
     }
 
     // Job 15: the developer page's buttons open their links.

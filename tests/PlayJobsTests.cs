@@ -110,11 +110,14 @@ public class PlayJobsTests
         Assert.DoesNotContain(settings, l => l.StartsWith("GUI/PageView/ScoreBoardView/score_title") && Alpha(l) > 0);
     }
 
-    // Play: a fresh board with one head at the centre, score 0, the strip with the head's and the queued colours.
+    // Play: a fresh board with one head at the centre, score 0, the strip with the head's and the queued colours;
+    // a second tap during the flash starts nothing.
     [Fact]
     public void PlayNewGame()
     {
-        string output = PlayerRun.Run(PlayerRun.NewSave(), "seed 1", "click play_game", "wait 2", "screen", Up, "wait 1", "screen");
+        string output = PlayerRun.Run(PlayerRun.NewSave(), "seed 1", "click play_game", "wait 0.15", "click play_game", "wait 2", "screen", Up, "wait 1", "screen");
+        Assert.Single(output.Split('\n'), l => l == "[audio] startgame");
+        Assert.DoesNotContain("[ads] interstitial", output);
         string[] screen = PlayerRun.Screen(output, 0);
         Assert.Equal("· 0 ·", Text(screen, "GUI/GameplayView/toolbar/score"));
         Assert.DoesNotContain(screen, l => l.StartsWith("GUI/PageView"));
@@ -260,7 +263,7 @@ public class PlayJobsTests
         PlayerRun.WriteGame(save, rows, 0, 1, "GYB", 'R', s => { s.score = 30; s.move = 12; });
         string output = Play(save, Down, "wait 1.2", "screen", "wait 1.5", "screen");
         Assert.Equal("Game Over", Text(PlayerRun.Screen(output, 0), "GUI/GameplayView/toolbar/score"));
-        Assert.Contains("[audio] ending", output);
+        Assert.Contains("[audio] the_night_sky (loop)", output.Split("[audio] gameover_0")[1]);
         var board = PlayerRun.Screen(output, 1);
         Assert.DoesNotContain(board, l => l.StartsWith("HexGrid/") || l.StartsWith("GUI/GameplayView"));
         Assert.Equal(3, LitDot(board));

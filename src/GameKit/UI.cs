@@ -190,13 +190,6 @@ namespace GameKit
 		{
 		}
 
-		public virtual void destroy()
-		{
-			if (this.main_view != null)
-			{
-				this.main_view.destroy();
-			}
-		}
 	}
 
 	/// <summary>
@@ -297,11 +290,26 @@ namespace GameKit
 		public void setOn()
 		{
 			this.is_off = false;
+			this.group().blocksRaycasts = true;
 		}
 
+		/// <summary>
+		/// Silences this listener and, through a CanvasGroup, keeps the pointer off the whole tree below it.
+		/// </summary>
 		public void setOff()
 		{
 			this.is_off = true;
+			this.group().blocksRaycasts = false;
+		}
+
+		private CanvasGroup group()
+		{
+			CanvasGroup group = this.GetComponent<CanvasGroup>();
+			if (group == null)
+			{
+				group = this.gameObject.AddComponent<CanvasGroup>();
+			}
+			return group;
 		}
 
 		private void send(Callback<PointerEventData> callback, PointerEventData eventData)

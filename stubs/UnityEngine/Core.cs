@@ -17,7 +17,6 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -52,7 +51,6 @@ namespace UnityEngine
         }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name; }
     }
 
     public class GameObject : Object
@@ -154,14 +152,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         internal virtual Component clone() { return (Component)MemberwiseClone(); }
     }
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return !destroyed && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -275,7 +271,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get; internal set; } = 0.02f;
-        public static float time { get; internal set; }
     }
 
     /// <summary>
@@ -321,7 +316,6 @@ namespace UnityEngine
 
         public static void Frame(float dt)
         {
-            Time.time += dt;
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; send(b, "Start"); }
             Time.deltaTime = Time.fixedDeltaTime;

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float dpi { get; set; } = 401f;
     }
 
-    public enum SystemLanguage { Chinese, English, Unknown }
+    public enum SystemLanguage { Chinese, English }
 
     public static class Application
     {
@@ -97,18 +97,18 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
+        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play()
         {
             isPlaying = clip != null;
-            if (isPlaying && !mute) Console.WriteLine("[audio] " + clip.name + (loop ? " (loop)" : ""));
+            if (isPlaying) Console.WriteLine("[audio] " + clip.name + (loop ? " (loop)" : ""));
         }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { if (clip != null && !mute) Console.WriteLine("[audio] " + clip.name); }
+        public void PlayOneShot(AudioClip clip) { if (clip != null) Console.WriteLine("[audio] " + clip.name); }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
     public class Camera : Behaviour
     {
@@ -127,7 +127,7 @@ namespace UnityEngine
         public float planeDistance = 100f;
     }
 
-    public class CanvasGroup : Behaviour { public float alpha = 1f; }
+    public class CanvasGroup : Behaviour { public float alpha = 1f; public bool blocksRaycasts = true; }
 
     public class Renderer : Component
     {

@@ -5,13 +5,11 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 }
@@ -39,17 +37,16 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public bool interactable = true;
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
     public class CanvasScaler : Behaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight }
         public ScaleMode uiScaleMode;
         public Vector2 referenceResolution = new Vector2(800, 600);
         public ScreenMatchMode screenMatchMode;
