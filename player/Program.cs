@@ -129,31 +129,35 @@ public static class Program
         return true;
     }
 
+    /// <summary>An event reaches the target only where the raycast would.</summary>
+    static void send<T>(GameObject target, PointerEventData data, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+    {
+        if (reachable(target.transform)) ExecuteEvents.Execute(target, data, handler);
+    }
+
     static void click(GameObject target)
     {
-        if (!reachable(target.transform)) { frame(); return; }
         var data = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2, Screen.height / 2) };
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+        send(target, data, ExecuteEvents.pointerDownHandler);
+        send(target, data, ExecuteEvents.pointerUpHandler);
+        send(target, data, ExecuteEvents.pointerClickHandler);
         frame();
     }
 
     static void drag(GameObject target, float dx, float dy)
     {
-        if (!reachable(target.transform)) { for (int i = 0; i <= 10; i++) frame(); return; }
         var data = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2, Screen.height / 2) };
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(target, data, ExecuteEvents.beginDragHandler);
+        send(target, data, ExecuteEvents.pointerDownHandler);
+        send(target, data, ExecuteEvents.beginDragHandler);
         data.delta = new Vector2(dx / 10, dy / 10);
         for (int i = 0; i < 10; i++)
         {
             data.position += data.delta;
-            ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler);
+            send(target, data, ExecuteEvents.dragHandler);
             frame();
         }
-        ExecuteEvents.Execute(target, data, ExecuteEvents.endDragHandler);
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
+        send(target, data, ExecuteEvents.endDragHandler);
+        send(target, data, ExecuteEvents.pointerUpHandler);
         frame();
     }
 

@@ -25,6 +25,19 @@ namespace GameKit
 			obj.SetActive(false);
 		}
 
+		/// <summary>
+		/// The object's component of type T, added when it has none.
+		/// </summary>
+		public static T GetOrAddComponent<T>(this GameObject obj) where T : Component
+		{
+			T component = obj.GetComponent<T>();
+			if (component == null)
+			{
+				component = obj.AddComponent<T>();
+			}
+			return component;
+		}
+
 		public static void Destroy(this GameObject obj)
 		{
 			UnityEngine.Object.Destroy(obj);

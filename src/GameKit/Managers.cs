@@ -282,7 +282,7 @@ namespace GameKit
 			{
 				language = this.languages.Find(item => item.type == SystemLanguage.English);
 			}
-			this.use(language != null ? language : Language.English());
+			this.use(language);
 		}
 
 		/// <summary>

@@ -49,12 +49,7 @@ namespace GameKit
 		/// </summary>
 		public virtual void setAlpha(float alpha)
 		{
-			CanvasGroup group = this.root.GetComponent<CanvasGroup>();
-			if (group == null)
-			{
-				group = this.root.gameObject.AddComponent<CanvasGroup>();
-			}
-			group.alpha = alpha;
+			this.root.gameObject.GetOrAddComponent<CanvasGroup>().alpha = alpha;
 		}
 
 		public virtual void destroy()
@@ -279,18 +274,13 @@ namespace GameKit
 
 		public static UIEventListener Get(GameObject obj)
 		{
-			UIEventListener listener = obj.GetComponent<UIEventListener>();
-			if (listener == null)
-			{
-				listener = obj.AddComponent<UIEventListener>();
-			}
-			return listener;
+			return obj.GetOrAddComponent<UIEventListener>();
 		}
 
 		public void setOn()
 		{
 			this.is_off = false;
-			this.group().blocksRaycasts = true;
+			this.gameObject.GetOrAddComponent<CanvasGroup>().blocksRaycasts = true;
 		}
 
 		/// <summary>
@@ -299,17 +289,7 @@ namespace GameKit
 		public void setOff()
 		{
 			this.is_off = true;
-			this.group().blocksRaycasts = false;
-		}
-
-		private CanvasGroup group()
-		{
-			CanvasGroup group = this.GetComponent<CanvasGroup>();
-			if (group == null)
-			{
-				group = this.gameObject.AddComponent<CanvasGroup>();
-			}
-			return group;
+			this.gameObject.GetOrAddComponent<CanvasGroup>().blocksRaycasts = false;
 		}
 
 		private void send(Callback<PointerEventData> callback, PointerEventData eventData)
