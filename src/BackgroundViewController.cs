@@ -109,7 +109,7 @@ public class BackgroundViewController : UIController
 
 			}
 
-			create_timer = Random.Range (0, 4);
+			create_timer = Random.Range (0f, 4f);
 			
 		}
 		

@@ -304,7 +304,7 @@ public class HexCell : Cell
         }
         else
         {
-            head.transform.localScale = new Vector3(0, 0, 0);
+            head.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
             head_sprite.color = new Color(0, 0, 0, alpha);
         }
     }

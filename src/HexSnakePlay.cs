@@ -251,6 +251,7 @@ public partial class HexSnakePlay : Gameplay
     public override void inputBegan(InputInfo info)
     {
         create_action.began_pos = info.position;
+        create_action.accept = false;
         if (input_accept_rect.Contains(info.position))
         {
             create_action.accept = true;

@@ -53,9 +53,8 @@ public class MaskViewController : UIController {
 
 	public override void show(bool anim = false, float duration = 0f) {
 		if (anim) {
-			// DOComplete is called on the root, but the fade runs on the Image, so an unfinished
-			// mask fade is not completed here.
-			view.root.DOComplete ();
+			// An unfinished mask fade is completed first, so it cannot drive alpha against this one.
+			view.mask.DOComplete ();
 			view.mask.DOFade (1.0f, 1.0f);
 		} else {
 			view.mask.setAlpha (1.0f);

@@ -295,7 +295,8 @@ namespace GameKit
             // The incoming page arrives in time/1.5 ≈ 0.31 s, before the outgoing one finishes at
             // 0.46 s; reflash runs once it arrives.
             this.current_page.pre.view.root.DOAnchorPosX(0, time/1.5f).OnComplete(reflash);
-            this.current_page.next.view.root.DOAnchorPosX(1242f, time/1.5f);
+            if (this.current_page.next != this.current_page.pre)
+                this.current_page.next.view.root.DOAnchorPosX(1242f, time/1.5f);
             // current_page changes before the tweens finish, and the new current page's own pre is
             // parked off to the left at once.
             this.current_page = this.current_page.pre;
@@ -308,7 +309,8 @@ namespace GameKit
         {
             this.current_page.view.root.DOAnchorPosX(-1242f, time).OnUpdate(update);
             this.current_page.next.view.root.DOAnchorPosX(0, time/1.5f).OnComplete(reflash);
-            this.current_page.pre.view.root.DOAnchorPosX(-1242f, time/1.5f);
+            if (this.current_page.pre != this.current_page.next)
+                this.current_page.pre.view.root.DOAnchorPosX(-1242f, time/1.5f);
             this.current_page = this.current_page.next;
             this.current_page.next.view.root.setAnchoredPositionX(1242f);
         }
