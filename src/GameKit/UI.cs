@@ -184,7 +184,6 @@ namespace GameKit
 		public virtual void fixedUpdate(float dt)
 		{
 		}
-
 	}
 
 	/// <summary>
