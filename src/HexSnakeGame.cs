@@ -6,7 +6,7 @@ public class HexSnakeGame : Game
     public UIPageViewController gui_book;
 	public BackgroundViewController gui_bg;
     public MainViewController gui_main;
-    public SettingsViewContorller gui_settings;
+    public SettingsViewController gui_settings;
     public ScoreBoardViewController gui_scoreboard;
     public DeveloperViewController gui_developer;
     public MaskViewController gui_mask;
@@ -44,7 +44,7 @@ public class HexSnakeGame : Game
         gui_developer.show();
         gui_book.addPage(gui_developer.view);
 
-        gui_settings = UIController.Create<SettingsViewContorller>(gui_book.main_view);
+        gui_settings = UIController.Create<SettingsViewController>(gui_book.main_view);
         gui_settings.show();
         gui_book.addPage(gui_settings.view);
 

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// Controls the settings panel: each setter flips a global setting, pushes it where it applies,
 /// then redraws the labels.
 /// </summary>
-public class SettingsViewContorller : UIController, SettingsView.IHandle
+public class SettingsViewController : UIController, SettingsView.IHandle
 {
 	public SettingsView view;
 
