@@ -7,7 +7,7 @@ using GameKit;
 /// </summary>
 public class ScoreBoardView : UIView {
 
-	public interface IHanlde {
+	public interface IHandle {
 		void openGameCenter();
 		void replayGame();
 	}
@@ -24,7 +24,7 @@ public class ScoreBoardView : UIView {
 	//bottom
 	public GameObject tail;
 
-	public IHanlde handle;
+	public IHandle handle;
 
 	public override void init() {
 		root = AssetsMgr.Get ().cache.getObject ("ui/views/ScoreBoardView").Instance ().GetComponent<RectTransform> ();
@@ -105,7 +105,7 @@ public class ScoreBoardView : UIView {
 		root.gameObject.Destroy ();
 	}
 
-	public void bind(IHanlde handler) {
+	public void bind(IHandle handler) {
 		handle = handler;
 	}
 

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Score board controller; afterPlay and review toggle between the replay button and the tail
 /// element, and both then recolour the view.
 /// </summary>
-public class ScoreBoardViewController : UIController, ScoreBoardView.IHanlde
+public class ScoreBoardViewController : UIController, ScoreBoardView.IHandle
 {
 	public ScoreBoardView view;
 	public Callback onReplayGame;
