@@ -75,7 +75,7 @@ public partial class GameplayViewController : UIController, GameplayView.IHandle
 		setSkipCount (0);
 		
 		// Empty time means DOText shows the text at once.
-		setLable ("· 0 ·");
+		setLabel ("· 0 ·");
 
 	}
 	
@@ -94,7 +94,7 @@ public partial class GameplayViewController : UIController, GameplayView.IHandle
 	}
 
 
-	public void setLable(string str, float time = 0)
+	public void setLabel(string str, float time = 0)
 	{
 
 		view.score.text = string.Empty;

@@ -208,7 +208,7 @@ public partial class HexSnakePlay : Gameplay
         is_playing = false;
         // Clearing the cache keeps a finished game from being resumed.
         GameCacheData.Clear();
-        gui_gameplay.setLable(LocalizationMgr.Get().load("ui/Label_GameOver"), 1f);
+        gui_gameplay.setLabel(LocalizationMgr.Get().load("ui/Label_GameOver"), 1f);
 
         Timer end_timer = new Timer();
         end_timer.setTimer(1f).setComplete(endingBgm);

@@ -77,7 +77,7 @@ public class MainView : UIView {
 	}
 
 	public override void localization() {
-		play_game.SetLable (LocalizationMgr.Get ().load ("ui/Button_Play"));
+		play_game.SetLabel (LocalizationMgr.Get ().load ("ui/Button_Play"));
 	}
 	public override void destroy() {
 		GameObject.Destroy (root.gameObject);

@@ -79,7 +79,7 @@ public class ScoreBoardView : UIView {
 		}
 
 		step.text = string.Format (LocalizationMgr.Get ().load ("ui/Label_Step"), _step);
-		replay.SetLable (LocalizationMgr.Get ().load ("ui/Button_Replay"));
+		replay.SetLabel (LocalizationMgr.Get ().load ("ui/Button_Replay"));
 	}
 
 	public override void colour() {

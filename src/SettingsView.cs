@@ -92,34 +92,34 @@ public class SettingsView : UIView
   public override void localization(){
     string local_music = LocalizationMgr.Get().load("ui/Button_Music");
     string is_music = GameGlobalData.Get().setting.is_music ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
-    UIExten.SetLable(this.music, string.Format(local_music, is_music));
+    UIExten.SetLabel(this.music, string.Format(local_music, is_music));
     this.setButton(this.music, GameGlobalData.Get().setting.is_music);
 
     string local_audio = LocalizationMgr.Get().load("ui/Button_Audio_Effect");
     string is_sound_effect = GameGlobalData.Get().setting.is_sound_effect ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
-    UIExten.SetLable(this.effect, string.Format(local_audio, is_sound_effect));
+    UIExten.SetLabel(this.effect, string.Format(local_audio, is_sound_effect));
     this.setButton(this.effect, GameGlobalData.Get().setting.is_sound_effect);
 
     string local_language = LocalizationMgr.Get().load("ui/Button_Language");
     string current_language = LocalizationMgr.Get().current_language.name;
-    UIExten.SetLable(this.language, string.Format(local_language, current_language));
+    UIExten.SetLabel(this.language, string.Format(local_language, current_language));
     this.setButton(this.language, false);
 
     string local_guide = LocalizationMgr.Get().load("ui/Button_Guide");
     // The guide reads inverted: when is_guided is true the label shows Off and the icon is not
     // highlighted.
     string is_guided = GameGlobalData.Get().play.is_guided ? LocalizationMgr.Get().load("ui/Toggle_Off") : LocalizationMgr.Get().load("ui/Toggle_On");
-    UIExten.SetLable(this.guide, string.Format(local_guide, is_guided));
+    UIExten.SetLabel(this.guide, string.Format(local_guide, is_guided));
     this.setButton(this.guide, !GameGlobalData.Get().play.is_guided);
 
     string local_night = LocalizationMgr.Get().load("ui/Button_Night_Mode");
     string curran_night = GameGlobalData.Get().setting.is_night_mode ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
-    UIExten.SetLable(this.night_mode, string.Format(local_night, curran_night));
+    UIExten.SetLabel(this.night_mode, string.Format(local_night, curran_night));
     this.setButton(this.night_mode, GameGlobalData.Get().setting.is_night_mode);
     
     string local_save = LocalizationMgr.Get().load("ui/Button_Auto_Save_Game");
     string curran_save = GameGlobalData.Get().setting.is_auto_save ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
-    UIExten.SetLable(this.save_game, string.Format(local_save, curran_save));
+    UIExten.SetLabel(this.save_game, string.Format(local_save, curran_save));
     this.setButton(this.save_game, GameGlobalData.Get().setting.is_auto_save);
   }
 

@@ -49,7 +49,7 @@ public class ShopView : UIView
   public override void localization(){
     this.iap_name.text = LocalizationMgr.Get().load("ui/Button_IAP_Skip");
     this.iap_des.text = LocalizationMgr.Get().load("ui/Label_Tip_Skip");
-    UIExten.SetLable(this.restore, LocalizationMgr.Get().load("ui/Button_IAP_Restore"));
+    UIExten.SetLabel(this.restore, LocalizationMgr.Get().load("ui/Button_IAP_Restore"));
     this.warning.text = LocalizationMgr.Get().load("ui/Label_Android_Tip");
   }
 

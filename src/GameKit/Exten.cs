@@ -66,7 +66,7 @@ namespace GameKit
 		/// <summary>
 		/// Sets the text of the button's child named "Text".
 		/// </summary>
-		public static void SetLable(this Button button, string label)
+		public static void SetLabel(this Button button, string label)
 		{
 			button.transform.Find("Text").GetComponent<Text>().text = label;
 		}
