@@ -157,7 +157,7 @@ public class GuideView : UIView
 		
 		
 		// Stretches over the whole screen so the pointer and tip can go anywhere.
-		root.setAnchor (UIAnchor.StretchStretch).setPivot (UIPivot.MiddleCenter).setPading(0, 0, 0, 0);
+		root.setAnchor (UIAnchor.StretchStretch).setPivot (UIPivot.MiddleCenter).setPadding(0, 0, 0, 0);
 
 
 	}

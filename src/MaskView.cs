@@ -21,7 +21,7 @@ public class MaskView : UIView {
 		if (root == null)
 			return;
 		root.Reset ().setAnchor (UIAnchor.StretchStretch)
-			.setPivot (UIPivot.MiddleCenter).setPading (0, 0, 0, 0);
+			.setPivot (UIPivot.MiddleCenter).setPadding (0, 0, 0, 0);
 	}
 
 	public override void colour() {

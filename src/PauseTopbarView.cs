@@ -48,7 +48,7 @@ public class PauseTopbarView : UIView {
 		if (root == null)
 			return;
 		root.Reset ().setAnchor (UIAnchor.StretchStretch)
-			.setPivot (UIPivot.MiddleCenter).setPading (0, 0, 0, 0);
+			.setPivot (UIPivot.MiddleCenter).setPadding (0, 0, 0, 0);
 	}
 
 	public void show(bool anim = false, float duration = 0.56f) {

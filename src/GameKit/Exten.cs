@@ -143,7 +143,7 @@ namespace GameKit
 		/// <summary>
 		/// Insets from the anchor edges.
 		/// </summary>
-		public static RectTransform setPading(this RectTransform rect, float left, float top, float right, float bottom)
+		public static RectTransform setPadding(this RectTransform rect, float left, float top, float right, float bottom)
 		{
 			rect.offsetMin = new Vector2(left, bottom);
 			rect.offsetMax = new Vector2(-right, -top);

@@ -57,7 +57,7 @@ namespace GameKit
         this.root.Reset()
         .setAnchor(UIAnchor.StretchStretch)
         .setPivot(UIPivot.MiddleCenter)
-        .setPading(0, 0, 0, 0);
+        .setPadding(0, 0, 0, 0);
     }
 
     public override void colour(){
