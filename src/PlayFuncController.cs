@@ -62,7 +62,7 @@ public class PlayFuncController : UIController, PlayFuncView.IHandle {
 			waiting();
 		} else if (isTools (offset)) {
 			GameGlobalData.Get ().toggleTools ();
-			view.reflash ();
+			view.refresh ();
 			waiting();
 		}else {
 			waiting ();

@@ -62,7 +62,7 @@ public class PlayFuncView : UIView {
 		tools = funcs.Find ("tools").GetComponent<Text> ();
 
 		// Handles are shown or hidden by the tools setting before colour and text are applied.
-		reflash ();
+		refresh ();
 		colour ();
 		localization ();
 	}
@@ -91,7 +91,7 @@ public class PlayFuncView : UIView {
 	/// With tools hidden only the handle images go off; the handle objects stay active and still
 	/// take pointer events.
 	/// </summary>
-	public void reflash() {
+	public void refresh() {
 		if (GameGlobalData.Get ().setting.is_hide_tools) {
 			left.gameObject.UnActively ();
 			right.gameObject.UnActively ();

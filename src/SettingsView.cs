@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Settings panel with six buttons; every click goes to the bound IHandle, which flips the setting
-/// and calls reflash to redraw the labels.
+/// and calls refresh to redraw the labels.
 /// </summary>
 public class SettingsView : UIView
 {
@@ -38,7 +38,7 @@ public class SettingsView : UIView
 		this.night_mode.onClick.AddListener(new UnityEngine.Events.UnityAction(this.nightHandle));
 		this.save_game = this.root.Find("save_game").GetComponent<UnityEngine.UI.Button>();
 		this.save_game.onClick.AddListener(new UnityEngine.Events.UnityAction(this.saveHandle));
-    // colour already calls localization through reflash, so labels are built twice on init.
+    // colour already calls localization through refresh, so labels are built twice on init.
     this.colour();
     this.localization();
   }
@@ -55,13 +55,13 @@ public class SettingsView : UIView
     .setWidth(1242f);
   }
 
-  public void reflash(){
+  public void refresh(){
     this.localization();
 	}
 
   public override void colour(){
     base.colour();
-    this.reflash();
+    this.refresh();
   }
 
   /// <summary>

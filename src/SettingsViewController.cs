@@ -42,7 +42,7 @@ public class SettingsViewController : UIController, SettingsView.IHandle
 			return;
 		}
     GameGlobalData.Get().toggleLanguage();
-    this.view.reflash();
+    this.view.refresh();
     // The panel redraws itself first, then every other open UI is asked to relocalize.
     GUIMgr.Get().localization();
   }
@@ -54,7 +54,7 @@ public class SettingsViewController : UIController, SettingsView.IHandle
       return;
     }
     GameGlobalData.Get().toggleNightMode();
-    this.view.reflash();
+    this.view.refresh();
     GUIMgr.Get().colour();
   }
 
@@ -65,7 +65,7 @@ public class SettingsViewController : UIController, SettingsView.IHandle
 			return;
 		}
     GameGlobalData.Get().toggleAutoSave();
-    this.view.reflash();
+    this.view.refresh();
 	}
 
 	public void setAudio()
@@ -78,7 +78,7 @@ public class SettingsViewController : UIController, SettingsView.IHandle
     // The audio manager is given the value read back after the toggle, so it matches the stored
     // setting.
     AudioMgr.Get().setAudio(GameGlobalData.Get().setting.is_sound_effect);
-    this.view.reflash();
+    this.view.refresh();
 	}
 
 	public void setMusic()
@@ -89,7 +89,7 @@ public class SettingsViewController : UIController, SettingsView.IHandle
 		}
     GameGlobalData.Get().toggleMusic();
     AudioMgr.Get().setMusic(GameGlobalData.Get().setting.is_music);
-    this.view.reflash();
+    this.view.refresh();
   }
 
 	public void setGuide()
@@ -99,7 +99,7 @@ public class SettingsViewController : UIController, SettingsView.IHandle
 			return;
 		}
     GameGlobalData.Get().toggleGuide();
-    this.view.reflash();
+    this.view.refresh();
 	}
 
   public void close(){

@@ -2,7 +2,7 @@ using GameKit;
 using UnityEngine;
 
 /// <summary>
-/// Shop panel. reflash always hides the getter and buy button and shows the Android warning
+/// Shop panel. refresh always hides the getter and buy button and shows the Android warning
 /// instead.
 /// </summary>
 public class ShopView : UIView
@@ -43,7 +43,7 @@ public class ShopView : UIView
       this.warning = this.root.Find("warning").GetComponent<UnityEngine.UI.Text>();
       this.localization();
       this.colour();
-      this.reflash();
+      this.refresh();
   }
 
   public override void localization(){
@@ -53,7 +53,7 @@ public class ShopView : UIView
     this.warning.text = LocalizationMgr.Get().load("ui/Label_Android_Tip");
   }
 
-  public void reflash(){
+  public void refresh(){
     this.getter.gameObject.UnActively();
     this.buy.gameObject.UnActively();
     this.warning.gameObject.Actively();

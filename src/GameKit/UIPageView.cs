@@ -115,10 +115,10 @@ namespace GameKit
       page.number.setAlpha(1f);
       this.current_page = page;
       this.current_page.view.root.setAnchoredPositionX(0f);
-      this.reflash();
+      this.refresh();
 		}
 
-		public void preReflash()
+		public void preRefresh()
 		{
       this.current_page.view.root.gameObject.Actively();
       this.current_page.view.root.SetAsLastSibling();
@@ -136,7 +136,7 @@ namespace GameKit
       }
 		}
 
-		public void reflash()
+		public void refresh()
 		{
       for(int i = 0; i < this.numbers.Count; i++)
       {
@@ -246,7 +246,7 @@ namespace GameKit
           {
               this.current_page.next.view.root.gameObject.UnActively();
               this.current_page = this.current_page.pre;
-              this.reflash();
+              this.refresh();
           }
         }
 			}
@@ -263,7 +263,7 @@ namespace GameKit
           {
               this.current_page.pre.view.root.gameObject.UnActively();
               this.current_page = this.current_page.next;
-              this.reflash();
+              this.refresh();
           }
         }
 			}
@@ -293,8 +293,8 @@ namespace GameKit
         {
             this.current_page.view.root.DOAnchorPosX(1242f, time).OnUpdate(update);
             // The incoming page arrives in time/1.5 ≈ 0.31 s, before the outgoing one finishes at
-            // 0.46 s; reflash runs once it arrives.
-            this.current_page.pre.view.root.DOAnchorPosX(0, time/1.5f).OnComplete(reflash);
+            // 0.46 s; refresh runs once it arrives.
+            this.current_page.pre.view.root.DOAnchorPosX(0, time/1.5f).OnComplete(refresh);
             if (this.current_page.next != this.current_page.pre)
                 this.current_page.next.view.root.DOAnchorPosX(1242f, time/1.5f);
             // current_page changes before the tweens finish, and the new current page's own pre is
@@ -308,7 +308,7 @@ namespace GameKit
         if(this.current_page.next != null && this.current_page.next != this.current_page)
         {
             this.current_page.view.root.DOAnchorPosX(-1242f, time).OnUpdate(update);
-            this.current_page.next.view.root.DOAnchorPosX(0, time/1.5f).OnComplete(reflash);
+            this.current_page.next.view.root.DOAnchorPosX(0, time/1.5f).OnComplete(refresh);
             if (this.current_page.pre != this.current_page.next)
                 this.current_page.pre.view.root.DOAnchorPosX(-1242f, time/1.5f);
             this.current_page = this.current_page.next;

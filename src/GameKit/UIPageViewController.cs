@@ -37,9 +37,9 @@ namespace GameKit
       // index throws.
       int index = this.views.IndexOf(page);
       this.view.setMainPage(this.view.pages[index]);
-      // UIPageView.setMainPage already calls reflash, so the dot fade is started a second time
+      // UIPageView.setMainPage already calls refresh, so the dot fade is started a second time
       // here.
-      this.view.reflash();
+      this.view.refresh();
     }
 
     public override void fixedUpdate(float dt){
