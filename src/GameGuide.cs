@@ -29,9 +29,9 @@ public class GameGuide
         if (!GameGlobalData.Get().play.is_guided)
         {
             guiding = true;
-            // Slide chain order is doSilde, doPreview, doPreMerge, doGetScore, finish; each step
+            // Slide chain order is doSlide, doPreview, doPreMerge, doGetScore, finish; each step
             // clears onAction before adding the next, so only one handler is ever queued.
-            onAction += doSilde;
+            onAction += doSlide;
 
             gui_guide.show();
             gui_guide.showPointer();
@@ -143,7 +143,7 @@ public class GameGuide
         finish();
     }
 
-    void doSilde()
+    void doSlide()
     {
         onAction = null;
         onAction += doPreview;
