@@ -113,13 +113,13 @@ public class SettingsView : UIView
     this.setButton(this.guide, !GameGlobalData.Get().play.is_guided);
 
     string local_night = LocalizationMgr.Get().load("ui/Button_Night_Mode");
-    string curran_night = GameGlobalData.Get().setting.is_night_mode ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
-    UIExten.SetLabel(this.night_mode, string.Format(local_night, curran_night));
+    string current_night = GameGlobalData.Get().setting.is_night_mode ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
+    UIExten.SetLabel(this.night_mode, string.Format(local_night, current_night));
     this.setButton(this.night_mode, GameGlobalData.Get().setting.is_night_mode);
     
     string local_save = LocalizationMgr.Get().load("ui/Button_Auto_Save_Game");
-    string curran_save = GameGlobalData.Get().setting.is_auto_save ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
-    UIExten.SetLabel(this.save_game, string.Format(local_save, curran_save));
+    string current_save = GameGlobalData.Get().setting.is_auto_save ? LocalizationMgr.Get().load("ui/Toggle_On") : LocalizationMgr.Get().load("ui/Toggle_Off");
+    UIExten.SetLabel(this.save_game, string.Format(local_save, current_save));
     this.setButton(this.save_game, GameGlobalData.Get().setting.is_auto_save);
   }
 
