@@ -404,7 +404,7 @@ public partial class HexSnakePlay : Gameplay
         float combo_bonus = comboMaker(score_board.combo);
         // Combo adds part of the previous award: with combo 1 bonus is 0.5, so a last score of 10
         // adds 5.
-        int last_score_bonus = (int)((float)score_board.last_added_score * combo_bonus);
+        int last_score_bonus = (int)(score_board.last_added_score * combo_bonus);
         score += last_score_bonus;
         score_board.add(score);
         score_board.last_added_score = score;
@@ -414,8 +414,8 @@ public partial class HexSnakePlay : Gameplay
     {
         float power = powerMaker(count);
         float combo_bonus = comboMaker(score_board.combo);
-        float last_power_boss = (float)(score_board.last_added_power * combo_bonus);
-        power += last_power_boss;
+        float last_power_bonus = score_board.last_added_power * combo_bonus;
+        power += last_power_bonus;
         score_board.power += power;
         score_board.last_added_power = power;
         // A full bar converts to one skip and resets to zero; any overflow above 1 is discarded.
