@@ -115,12 +115,10 @@ public class PlayFuncController : UIController, PlayFuncView.IHandle {
 	public bool isBack(float offset) {
 		disableNode ();
 		int start = -150;
-		int minimum = start + 30;
-		// "minimum" is the upper bound and "maximum" the lower one, matching the argument order
-		// given to InRangeR.
-		int maximum = start - 120;
+		int upper = start + 30;
+		int lower = start - 120;
 
-		if (offset.InRangeR ((float)maximum, (float)minimum)) {
+		if (offset.InRangeR (lower, upper)) {
 			view.back.setAlpha (1.0f);
 			return true;
 		} else {
@@ -135,10 +133,10 @@ public class PlayFuncController : UIController, PlayFuncView.IHandle {
 	public bool isHome(float offset) {
 		disableNode ();
 		int start = -300;
-		int minimum = start + 30;
-		int maximum = start - 120;
+		int upper = start + 30;
+		int lower = start - 120;
 
-		if (offset.InRangeR ((float)maximum, (float)minimum)) {
+		if (offset.InRangeR (lower, upper)) {
 			view.home.setAlpha (1.0f);
 			return true;
 		} else {
@@ -149,10 +147,10 @@ public class PlayFuncController : UIController, PlayFuncView.IHandle {
 	public bool isRestart(float offset) {
 		disableNode ();
 		int start = -450;
-		int minimum = start + 30;
-		int maximum = start - 120;
+		int upper = start + 30;
+		int lower = start - 120;
 
-		if (offset.InRangeR ((float)maximum, (float)minimum)) {
+		if (offset.InRangeR (lower, upper)) {
 			view.restart.setAlpha (1.0f);
 			return true;
 		} else {
@@ -163,10 +161,10 @@ public class PlayFuncController : UIController, PlayFuncView.IHandle {
 	public bool isMusic(float offset) {
 		disableNode ();
 		int start = -600;
-		int minimum = start + 30;
-		int maximum = start - 120;
+		int upper = start + 30;
+		int lower = start - 120;
 
-		if (offset.InRangeR ((float)maximum, (float)minimum)) {
+		if (offset.InRangeR (lower, upper)) {
 			view.music.setAlpha (1.0f);
 			return true;
 		} else {
@@ -177,10 +175,10 @@ public class PlayFuncController : UIController, PlayFuncView.IHandle {
 	public bool isSound(float offset) {
 		disableNode ();
 		int start = -750;
-		int minimum = start + 30;
-		int maximum = start - 120;
+		int upper = start + 30;
+		int lower = start - 120;
 
-		if (offset.InRangeR ((float)maximum, (float)minimum)) {
+		if (offset.InRangeR (lower, upper)) {
 			view.sound.setAlpha (1.0f);
 			return true;
 		} else {
@@ -194,10 +192,10 @@ public class PlayFuncController : UIController, PlayFuncView.IHandle {
 	public bool isTools(float offset) {
 		disableNode ();
 		int start = -900;
-		int minimum = start + 30;
-		int maximum = start - 120;
+		int upper = start + 30;
+		int lower = start - 120;
 
-		if (offset.InRangeR ((float)maximum, (float)minimum)) {
+		if (offset.InRangeR (lower, upper)) {
 			view.tools.setAlpha (1.0f);
 			return true;
 		} else {
