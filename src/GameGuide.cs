@@ -94,7 +94,7 @@ public class GameGuide
 
 		gui_guide.showPointer();
 
-		Vector3 start_pos = gameplay.gui_gameplay.view.select.position;
+		Vector3 start_pos = gameplay.gui_gameplay.view.power_gauge.position;
 
 		gui_guide.movePointer(start_pos);
 		gui_guide.showTip(LocalizationMgr.Get().load("ui/Guide_SkipColor"));
@@ -150,7 +150,7 @@ public class GameGuide
 
         gui_guide.showPointer();
 
-        Vector3 start_pos = gameplay.gui_gameplay.view.select.position;
+        Vector3 start_pos = gameplay.gui_gameplay.view.power_gauge.position;
 
 		gui_guide.movePointer(start_pos);
         gui_guide.showTip(LocalizationMgr.Get().load("ui/Guide_Preview"));

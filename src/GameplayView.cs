@@ -17,7 +17,7 @@ public class GameplayView : UIView
 	
 	public RectTransform toolbar;
 	public RectTransform colors;
-	public RectTransform select;
+	public RectTransform power_gauge;
 	
 	
 	public Image power;
@@ -44,9 +44,8 @@ public class GameplayView : UIView
 		
 		
 		colors = toolbar.Find ("colors").GetComponent<RectTransform>();
-		// The power gauge object is named "power" but held as select.
-		select = toolbar.Find ("power").GetComponent<RectTransform>();
-		power = select.GetComponent<Image>();
+		power_gauge = toolbar.Find ("power").GetComponent<RectTransform>();
+		power = power_gauge.GetComponent<Image>();
 		
 		
 		// Enlarged by 1.25 on every axis after loading.
