@@ -27,17 +27,17 @@ public class SettingsView : UIView
 		this.root = AssetsMgr.Get().cache.getObject("ui/views/SettingsView").Instance().GetComponent<RectTransform>();
 
 		this.music = this.root.Find("music").GetComponent<UnityEngine.UI.Button>();
-		this.music.onClick.AddListener(new UnityEngine.Events.UnityAction(this.musicHandle));
+		this.music.onClick.AddListener(this.musicHandle);
 		this.effect = this.root.Find("effect").GetComponent<UnityEngine.UI.Button>();
-		this.effect.onClick.AddListener(new UnityEngine.Events.UnityAction(this.audioHandle));
+		this.effect.onClick.AddListener(this.audioHandle);
 		this.guide = this.root.Find("guide").GetComponent<UnityEngine.UI.Button>();
-		this.guide.onClick.AddListener(new UnityEngine.Events.UnityAction(this.guideHandle));
+		this.guide.onClick.AddListener(this.guideHandle);
 		this.language = this.root.Find("language").GetComponent<UnityEngine.UI.Button>();
-		this.language.onClick.AddListener(new UnityEngine.Events.UnityAction(this.languageHandle));
+		this.language.onClick.AddListener(this.languageHandle);
 		this.night_mode = this.root.Find("night_mode").GetComponent<UnityEngine.UI.Button>();
-		this.night_mode.onClick.AddListener(new UnityEngine.Events.UnityAction(this.nightHandle));
+		this.night_mode.onClick.AddListener(this.nightHandle);
 		this.save_game = this.root.Find("save_game").GetComponent<UnityEngine.UI.Button>();
-		this.save_game.onClick.AddListener(new UnityEngine.Events.UnityAction(this.saveHandle));
+		this.save_game.onClick.AddListener(this.saveHandle);
     // colour already calls localization through refresh, so labels are built twice on init.
     this.colour();
     this.localization();

@@ -30,13 +30,13 @@ public class ShopView : UIView
   {
       this.root = AssetsMgr.Get().cache.getObject("ui/views/ShopView").Instance().GetComponent<RectTransform>();
       this.restore = this.root.Find("restore").GetComponent<UnityEngine.UI.Button>();
-      this.restore.onClick.AddListener(new UnityEngine.Events.UnityAction(this.restoreHandler));
+      this.restore.onClick.AddListener(this.restoreHandler);
       this.restore_text = this.restore.transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
       this.getter = this.root.Find("getter").GetComponent<UnityEngine.UI.Image>();
       this.buy = this.root.Find("buy").GetComponent<UnityEngine.UI.Button>();
       // find is the Image child of the buy button and gets its own theme colour in colour.
       this.find = this.buy.transform.Find("Image").GetComponent<UnityEngine.UI.Image>();
-      this.buy.onClick.AddListener(new UnityEngine.Events.UnityAction(this.buySkipHandler));
+      this.buy.onClick.AddListener(this.buySkipHandler);
       this.iap_name = this.root.Find("name").GetComponent<UnityEngine.UI.Text>();
       this.iap_des = this.root.Find("des").GetComponent<UnityEngine.UI.Text>();
       this.icon_warning = this.root.Find("icon_warning").GetComponent<UnityEngine.UI.Image>();

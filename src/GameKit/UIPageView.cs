@@ -42,11 +42,11 @@ namespace GameKit
       this.page_numbers = this.root.Find("PageNumberView").GetComponent<RectTransform>();
       // Pointer and drag events are taken on the root, so drags anywhere on the carousel move the
       // pages.
-      UIEventListener.Get(this.root.gameObject).onPointerDown += new Callback<PointerEventData>(this.handlePointerDown);
-      UIEventListener.Get(this.root.gameObject).onPointerUp += new Callback<PointerEventData>(this.handlePointerUp);
-      UIEventListener.Get(this.root.gameObject).onBeginDrag += new Callback<PointerEventData>(this.handleBeginDrag);
-      UIEventListener.Get(this.root.gameObject).onDrag += new Callback<PointerEventData>(this.handleDrag);
-      UIEventListener.Get(this.root.gameObject).onEndDrag += new Callback<PointerEventData>(this.handleEndDrag);
+      UIEventListener.Get(this.root.gameObject).onPointerDown += this.handlePointerDown;
+      UIEventListener.Get(this.root.gameObject).onPointerUp += this.handlePointerUp;
+      UIEventListener.Get(this.root.gameObject).onBeginDrag += this.handleBeginDrag;
+      UIEventListener.Get(this.root.gameObject).onDrag += this.handleDrag;
+      UIEventListener.Get(this.root.gameObject).onEndDrag += this.handleEndDrag;
       this.colour();
     }
 
