@@ -169,9 +169,6 @@ public class GameGuide
         int from_x = gameplay.snake.head.x;
         int from_y = gameplay.snake.head.y;
         Vector3 start_pos = gameplay.grid.nodes[from_y, from_x].obj.transform.position;
-        Vector3 end_pos = start_pos;
-        // end_pos is computed but not used by this step.
-        end_pos.y += gameplay.grid.inner_radius;
 
         gui_guide.movePointer(start_pos);
         gui_guide.showTip(LocalizationMgr.Get().load("ui/Guide_PreMerge"));

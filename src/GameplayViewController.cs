@@ -151,9 +151,7 @@ public partial class GameplayViewController : UIController, GameplayView.IHandle
 	public void updateScore()
 	{
 
-		string str = string.Format("· {0} ·", tmp_score);
-
-		view.score.text = str;
+		view.score.text = string.Format("· {0} ·", tmp_score);
 	}
 	
 

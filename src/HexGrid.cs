@@ -333,7 +333,6 @@ public class HexGrid : Grid
     /// </summary>
     public static HexGrid Create()
     {
-        HexGrid grid = new HexGrid();
-        return grid;
+        return new HexGrid();
     }
 }

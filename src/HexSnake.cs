@@ -281,8 +281,6 @@ public class HexSnake
 		tmp_head.position = old_head.obj.transform.position;
 
 
-		float angle = Vector3.Angle(new_head.position - old_head.position, new_head.position.x >= old_head.position.x ? Vector3.down : Vector3.up);
-
 		// The node is only attached to the cell after the 0.4 s move ends; until then preSetNode
 		// holds it.
 		tmp_head.DOMove(grid.getNodePosition(new_head), 0.4f).SetEase(Ease.OutBack).OnComplete(() => {

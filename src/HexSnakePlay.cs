@@ -530,8 +530,7 @@ public partial class HexSnakePlay : Gameplay
     public float powerMaker(int count)
     {
         // Each matched cell adds 0.02 power, so 50 cells fill the bar without combo.
-        float power = count * 0.02f;
-        return power;
+        return count * 0.02f;
     }
 
     public float comboMaker(int count)

@@ -38,9 +38,7 @@ public class HexSnakePlayData : ICacheData
 
 		for (int i = 0; i < gameplay.grid.row; i++) {
 			for (int j = 0; j < gameplay.grid.column; j++) {
-				var node = gameplay.grid.nodes [i, j];
-				var fetch = HexCellData.Create (node);
-				ret.Add (fetch);
+				ret.Add (HexCellData.Create (gameplay.grid.nodes [i, j]));
 			}
 		}
 

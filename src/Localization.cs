@@ -21,8 +21,6 @@ public class Localization
         TextAsset asset = GameKit.AssetsMgr.Get().cache.getObject("localization/" + language.code) as TextAsset;
 
         // This throws if the asset is missing, because asset is then null.
-        var local = JsonMapper.ToObject<Localization>(asset.text);
-
-        return local;
+        return JsonMapper.ToObject<Localization>(asset.text);
     }
 }

@@ -279,10 +279,8 @@ namespace GameKit
 			// Only the last frame's delta is used, so the flick speed at release, together with
 			// the offset, decides the outcome.
 			this.drag = eventData.delta.x * this.parent.getScaleWidth();
-      float sdrag = this.drag;
-      float drag = ScreenExten.pix2Inch(sdrag);
+      float drag = ScreenExten.pix2Inch(this.drag);
       
-      float speed = 1242f * (Time.deltaTime * 6);
       float time = 0.46f;
       
       // Go back when the page is at least half off to the right, or the release flick points right
