@@ -20,7 +20,7 @@ public class DeveloperView : UIView
 	/// Listeners are added here only, so init must run once per view or clicks fire several times.
 	/// </summary>
 	public override void init ()
-	{;
+	{
 		
 		root = AssetsMgr.Get().cache.getObject("ui/views/DeveloperView").Instance().GetComponent<RectTransform>();
 
